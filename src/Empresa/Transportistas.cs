@@ -7,6 +7,7 @@ using Microsoft.Reporting.WinForms;
 using System.Data.SqlClient;
 using RemitoDeZalretia.Datos;
 using RemitoDeZalretia.Datos.DatosSA;
+using Conexiones = RemitoDeZalretia.Datos.Conexiones;
 
 namespace RemitoDeZalretia.Empresa
 {

@@ -60,6 +60,10 @@ namespace RemitoDeCaltavo
             // Without the refresh, ConfigurationManager.AppSettings keeps serving the values
             // cached before the save.
             ConfigurationManager.RefreshSection(configuracion.AppSettings.SectionInformation.Name);
+            // Mono's RefreshSection does nothing, and its config system keeps the file as it was
+            // first read; dropping that copy makes the next read load the saved file.
+            object sistema = typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.GetValue(null);
+            sistema?.GetType().GetField("cfg", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.SetValue(sistema, null);
         }
         private void GuardarPersonalizacion()
         {
