@@ -336,15 +336,19 @@ namespace SqlServer
                 w.Write((byte)0xD1);
                 for (int i = 0; i < enteros.Length; i++)
                 {
-                    if (enteros[i] > 0)
+                    if (lector.IsDBNull(i))
                     {
-                        w.Write(lector.IsDBNull(i) ? (byte)0 : enteros[i]);
-                        if (!lector.IsDBNull(i) && enteros[i] == 4) w.Write((int)lector.GetInt64(i));
-                        if (!lector.IsDBNull(i) && enteros[i] == 8) w.Write(lector.GetInt64(i));
+                        w.Write(enteros[i] > 0 ? new byte[] { 0 } : new byte[] { 0xFF, 0xFF });
                     }
-                    else if (lector.IsDBNull(i))
+                    else if (enteros[i] == 4)
                     {
-                        w.Write((ushort)0xFFFF);
+                        w.Write((byte)4);
+                        w.Write((int)lector.GetInt64(i));
+                    }
+                    else if (enteros[i] == 8)
+                    {
+                        w.Write((byte)8);
+                        w.Write(lector.GetInt64(i));
                     }
                     else
                     {
