@@ -205,8 +205,7 @@ namespace SqlServer
             }
             catch (NotSupportedException e)
             {
-                Error(w, e.Message);
-                Done(w, 0xFE, 0x02, 0, 0);
+                Error(w, e.Message, 0xFE);
                 return;
             }
 
@@ -222,8 +221,7 @@ namespace SqlServer
             }
             else
             {
-                Error(w, "Could not find stored procedure '" + nombre + "'.");
-                Done(w, 0xFE, 0x02, 0, 0);
+                Error(w, "Could not find stored procedure '" + nombre + "'.", 0xFE);
             }
         }
 
@@ -300,8 +298,7 @@ namespace SqlServer
             }
             catch (Exception e)
             {
-                Error(w, e.Message);
-                Done(w, final, 0x02, 0, 0);
+                Error(w, e.Message, final);
             }
         }
 
@@ -361,7 +358,10 @@ namespace SqlServer
             return filas;
         }
 
-        static void Error(BinaryWriter w, string mensaje)
+        /// <summary>
+        /// Writes the error, then the DONE token that ends the request with its error flag.
+        /// </summary>
+        static void Error(BinaryWriter w, string mensaje, byte final)
         {
             const string servidor = "SqlServer";
             w.Write((byte)0xAA);
@@ -374,6 +374,7 @@ namespace SqlServer
             BVarChar(w, servidor);
             BVarChar(w, "");
             w.Write(1);
+            Done(w, final, 0x02, 0, 0);
         }
 
         static void Done(BinaryWriter w, byte token, int estado, int comando, long filas)
