@@ -8,7 +8,7 @@ namespace RemitoDeZalretia.Importador
 
     /// <summary>
     /// Adds, updates and deletes importers through stored procedures. Each call opens and closes
-    /// its own connection.
+    /// its own connection; errors reach the caller.
     /// </summary>
     class ABMImportador
     {
@@ -46,6 +46,7 @@ namespace RemitoDeZalretia.Importador
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -83,6 +84,7 @@ namespace RemitoDeZalretia.Importador
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -112,6 +114,7 @@ namespace RemitoDeZalretia.Importador
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }

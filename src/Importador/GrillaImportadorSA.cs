@@ -46,8 +46,8 @@ namespace RemitoDeZalretia.Importador
             }
             catch (Exception)
             {
-                // Any failure while opening, querying or filling returns null instead of throwing.
-                return null;
+                // Any failure while opening, querying or filling reaches the caller.
+                throw;
             }
             finally
             {

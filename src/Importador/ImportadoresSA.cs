@@ -9,8 +9,8 @@ namespace RemitoDeZalretia.Importador
     public class ImportadoresSA
     {
         /// <summary>
-        /// Reads one importer by ID and uses only the first row. Returns null when no row matches
-        /// or when any error occurs.
+        /// Reads one importer by ID and uses only the first row. Returns null when no row matches;
+        /// errors reach the caller.
         /// </summary>
         public static Importadores selectById(int id)
         {
@@ -52,7 +52,7 @@ namespace RemitoDeZalretia.Importador
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
             finally
             {

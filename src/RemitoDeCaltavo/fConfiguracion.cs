@@ -109,9 +109,8 @@ namespace RemitoDeCaltavo
                 }
 
                 AgregarParametroFactura("RecibiConforme", txt_recibiConforme.Text);
-                // Throws when nothing is selected, and every parameter after it is then left
-                // unset.
-                AgregarParametroFactura("Original", cmb_copias.SelectedItem.ToString());
+                // With nothing selected the copy is left blank.
+                AgregarParametroFactura("Original", Convert.ToString(cmb_copias.SelectedItem));
                 // The "File:" prefix makes the setting a file path the report can load as an
                 // external image.
                 AgregarParametroFactura("RutaLogo", "File:" + System.Configuration.ConfigurationManager.AppSettings["RutaLogo"]);

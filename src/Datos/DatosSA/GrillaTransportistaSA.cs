@@ -13,7 +13,7 @@ namespace RemitoDeZalretia.Datos.DatosSA
     {
         /// <summary>
         /// Every carrier, ID first, since the list form reads the ID from column 0. Any failure
-        /// returns null instead of throwing.
+        /// reaches the caller.
         /// </summary>
         public static GrillaTransportista SelectAll()
         {
@@ -32,7 +32,7 @@ namespace RemitoDeZalretia.Datos.DatosSA
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
     }

@@ -8,7 +8,7 @@ namespace RemitoDeZalretia.Datos.DatosSA
     public class TransporteSeguimientoSA
     {
         /// <summary>
-        /// Reads one carrier by ID. Returns null when no row matches or when any error occurs.
+        /// Reads one carrier by ID. Returns null when no row matches; errors reach the caller.
         /// </summary>
         public static TransporteSeguimiento selectById(int id)
         {
@@ -39,7 +39,7 @@ namespace RemitoDeZalretia.Datos.DatosSA
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
     }
