@@ -62,10 +62,13 @@ namespace RemitoDeZalretia.Empresa
                 case Keys.Return:
                     e.Handled = true;
                     // CargarReporte closes the form on success, yet the ID is still read below
-                    // because the grid keeps its data after Close. With no current row,
-                    // CurrentCell is null and this line throws with no handler around it.
+                    // because the grid keeps its data after Close. With no current row the ID
+                    // keeps its old value.
                     CargarReporte();
-                    transportista = Convert.ToInt32(DGV_Transportistas[0, DGV_Transportistas.CurrentCell.RowIndex].Value.ToString());
+                    if (DGV_Transportistas.CurrentCell != null)
+                    {
+                        transportista = Convert.ToInt32(DGV_Transportistas[0, DGV_Transportistas.CurrentCell.RowIndex].Value.ToString());
+                    }
                     break;
                 case Keys.Escape:
                     e.Handled = true;
@@ -88,10 +91,7 @@ namespace RemitoDeZalretia.Empresa
                     baja();
                     break;
                 case Keys.F6:
-                    // F6 also fills and refreshes the report and closes this form before the edit
-                    // dialog opens; the edit dialog takes its row through the static field set
-                    // just below.
-                    CargarReporte();
+                    // The edit dialog takes its row through the static field set just below.
                     try
                     {
                         transportista = Convert.ToInt32(DGV_Transportistas[0, DGV_Transportistas.CurrentCell.RowIndex].Value.ToString());
@@ -99,6 +99,7 @@ namespace RemitoDeZalretia.Empresa
                     catch (Exception ex)
                     {
                         MessageBox.Show("Transportista invalido. " + ex.ToString(), "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        break;
                     }
                     Modificacion Modificacion = new Modificacion();
                     Modificacion.ShowDialog();

@@ -41,8 +41,7 @@ namespace RemitoDeZalretia.Importador
         {
             try
             {
-                // SelectAll returns null on failure, so the next line throws and the message below
-                // is shown instead.
+                // A failure in SelectAll shows the message below.
                 var grilla = GrillaImportadorSA.SelectAll();
                 this.DGV_Importador.DataSource = grilla.Datos;
             }
@@ -147,7 +146,12 @@ namespace RemitoDeZalretia.Importador
                 case Keys.F6:
                     e.Handled = true;
                     // Edits the importer whose ID is in column 0 of the current row, then reloads
-                    // the grid.
+                    // the grid. With no current row there is nothing to edit.
+                    if (this.DGV_Importador.CurrentCell == null)
+                    {
+                        break;
+                    }
+
                     ModificarImportador mod = new ModificarImportador(Convert.ToInt32(DGV_Importador[0, DGV_Importador.CurrentCell.RowIndex].Value.ToString()));
                     mod.ShowDialog();
                     cargarGrilla();

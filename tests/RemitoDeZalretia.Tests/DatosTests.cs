@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
@@ -147,12 +148,26 @@ namespace RemitoDeZalretia.Tests
             Assert.Equal(nombre, TransporteSeguimientoSA.selectById(IdTransportista(nombre).Value).Nombre);
         }
 
+        static List<string> Tecla(Form ventana, string manejador, Keys tecla)
+        {
+            return VentanasTests.CerrarDialogos(() => VentanasTests.Invocar(ventana, manejador, null, new KeyEventArgs(tecla)));
+        }
+
         [Fact]
         public void ModificacionCambiaElTransportistaGuardado()
         {
             string nombre = Unico("MODIFICAR ");
             new AMBtransportista().altaTransportista(nombre, "30-4");
-            Transportistas.transportista = IdTransportista(nombre).Value;
+            var reporte = VentanasTests.Reporte();
+            var ventana = new Transportistas(reporte);
+            ventana.Show();
+            ((TextBox)VentanasTests.Campo(ventana, "txt_buscarTransportista")).Text = nombre;
+
+            // F6 opens the edit dialog for the current row; the report and the list stay as they were.
+            Assert.Equal(new[] { "Modificar Transportista" }, Tecla(ventana, "Transportistas_KeyDown", Keys.F6));
+            Assert.Equal(IdTransportista(nombre).Value, Transportistas.transportista);
+            Assert.True(ventana.Visible);
+            Assert.DoesNotContain(nombre, reporte.Controls[0].Text);
 
             VentanasTests.Invocar(new Modificacion(), "grabar", nombre + " SRL", "30-44");
 
@@ -173,10 +188,35 @@ namespace RemitoDeZalretia.Tests
         }
 
         [Fact]
-        public void LosErroresDelServidorLleganAQuienLlamaAlTransportista()
+        public void SinFilaActualLasListasNoSeCaenNiEditanOtraFila()
         {
-            // A missing name breaks the NOT NULL rule of the table.
+            // With no carriers stored, the list stays empty even after the failed report load
+            // reloads it.
+            foreach (DataRow fila in GrillaTransportistaSA.SelectAll().Datos.Rows)
+            {
+                new AMBtransportista().bajaTransportista(Convert.ToInt32(fila[0]));
+            }
+            var transportistas = new Transportistas(VentanasTests.Reporte());
+            transportistas.Show();
+            Assert.Equal(new[] { "ERROR" }, Tecla(transportistas, "Transportistas_KeyDown", Keys.Return));
+            Assert.Equal(new[] { "ERROR" }, Tecla(transportistas, "Transportistas_KeyDown", Keys.F6));
+
+            var importadores = new Importador.Importador(VentanasTests.Reporte());
+            importadores.Show();
+            ((DataGridView)VentanasTests.Campo(importadores, "DGV_Importador")).CurrentCell = null;
+            Assert.Empty(Tecla(importadores, "Importador_KeyDown", Keys.F6));
+        }
+
+        [Fact]
+        public void LosErroresDelServidorLleganAQuienLlama()
+        {
+            // A missing name breaks the NOT NULL rule of the tables.
             Assert.Throws<SqlException>(() => new AMBtransportista().altaTransportista(null, "30-6"));
+            var abm = new ABMImportador();
+            Assert.Throws<SqlException>(() => abm.altaImportador(null, "", "20-5", "", ""));
+            string nombre = Unico("ERROR ");
+            abm.altaImportador(nombre, "", "20-5", "", "");
+            Assert.Throws<SqlException>(() => abm.modificarImportador(IdImportador(nombre).Value, null, "", "20-5", "", ""));
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
@@ -17,6 +19,34 @@ namespace RemitoDeZalretia.Tests
         internal static void Invocar(object objeto, string metodo, params object[] argumentos)
         {
             objeto.GetType().GetMethod(metodo, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(objeto, argumentos);
+        }
+
+        /// <summary>
+        /// Runs the call, closing each dialog (message boxes included) that it opens; gives their
+        /// titles in order.
+        /// </summary>
+        internal static List<string> CerrarDialogos(Action accion)
+        {
+            var titulos = new List<string>();
+            var reloj = new Timer { Interval = 200 };
+            reloj.Tick += (s, e) =>
+            {
+                foreach (var dialogo in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    titulos.Add(dialogo.Text);
+                    dialogo.Close();
+                }
+            };
+            reloj.Start();
+            try
+            {
+                accion();
+            }
+            finally
+            {
+                reloj.Stop();
+            }
+            return titulos;
         }
 
         /// <summary>
