@@ -28,23 +28,18 @@ namespace RemitoDeZalretia.Tests
         internal static List<string> CerrarDialogos(Action accion)
         {
             var titulos = new List<string>();
-            var reloj = new Timer { Interval = 200 };
-            reloj.Tick += (s, e) =>
+            using (var reloj = new Timer { Interval = 200 })
             {
-                foreach (var dialogo in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                reloj.Tick += (s, e) =>
                 {
-                    titulos.Add(dialogo.Text);
-                    dialogo.Close();
-                }
-            };
-            reloj.Start();
-            try
-            {
+                    foreach (var dialogo in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        titulos.Add(dialogo.Text);
+                        dialogo.Close();
+                    }
+                };
+                reloj.Start();
                 accion();
-            }
-            finally
-            {
-                reloj.Stop();
             }
             return titulos;
         }

@@ -1,6 +1,5 @@
 namespace RemitoDeZalretia.Datos.DatosSA
 {
-    using System;
     using System.Data;
     using System.Data.SqlClient;
 
@@ -17,22 +16,15 @@ namespace RemitoDeZalretia.Datos.DatosSA
         /// </summary>
         public static GrillaTransportista SelectAll()
         {
-            try
-            {
-                using (var cn = new SqlConnection(Config.ConnectionStringSintia))
+            using (var cn = new SqlConnection(Config.ConnectionStringSintia))
 
-                using (var cmd = new SqlCommand("SELECT * FROM Transportistas_Remito", cn))
-                {
-                    cmd.CommandTimeout = 90;
-                    var grilla = new GrillaTransportista();
-                    grilla.Datos = new DataTable();
-                    new SqlDataAdapter(cmd).Fill(grilla.Datos);
-                    return grilla;
-                }
-            }
-            catch (Exception)
+            using (var cmd = new SqlCommand("SELECT * FROM Transportistas_Remito", cn))
             {
-                throw;
+                cmd.CommandTimeout = 90;
+                var grilla = new GrillaTransportista();
+                grilla.Datos = new DataTable();
+                new SqlDataAdapter(cmd).Fill(grilla.Datos);
+                return grilla;
             }
         }
     }

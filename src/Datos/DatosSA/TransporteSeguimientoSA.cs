@@ -12,34 +12,27 @@ namespace RemitoDeZalretia.Datos.DatosSA
         /// </summary>
         public static TransporteSeguimiento selectById(int id)
         {
-            try
-            {
-                using (var cn = new SqlConnection(Config.ConnectionStringSintia))
+            using (var cn = new SqlConnection(Config.ConnectionStringSintia))
 
-                using (var cmd = new SqlCommand("SELECT Nombre FROM Transportistas_Remito WHERE ID = @id", cn))
+            using (var cmd = new SqlCommand("SELECT Nombre FROM Transportistas_Remito WHERE ID = @id", cn))
+            {
+                cn.Open();
+                cmd.CommandTimeout = 90;
+                cmd.Parameters.AddWithValue("@id", id);
+
+                using (var rdr = cmd.ExecuteReader())
                 {
-                    cn.Open();
-                    cmd.CommandTimeout = 90;
-                    cmd.Parameters.AddWithValue("@id", id);
-
-                    using (var rdr = cmd.ExecuteReader())
+                    if (!rdr.Read())
                     {
-                        if (!rdr.Read())
-                        {
-                            return null;
-                        }
-
-                        var transporte = new TransporteSeguimiento();
-                        // A NULL name is skipped, so the property keeps its "" default.
-                        if (!Convert.IsDBNull(rdr["Nombre"])) { transporte.Nombre = rdr["Nombre"].ToString(); }
-
-                        return transporte;
+                        return null;
                     }
+
+                    var transporte = new TransporteSeguimiento();
+                    // A NULL name is skipped, so the property keeps its "" default.
+                    if (!Convert.IsDBNull(rdr["Nombre"])) { transporte.Nombre = rdr["Nombre"].ToString(); }
+
+                    return transporte;
                 }
-            }
-            catch (Exception)
-            {
-                throw;
             }
         }
     }
