@@ -142,11 +142,11 @@ namespace RemitoDeZalretia.Empresa
         {
             try
             {
-                // selecciono el despachante por el ID elegido de la grilla
-                TransporteSeguimiento despachante = TransporteSeguimientoSA.selectById(Convert.ToInt32(DGV_Transportistas[0, DGV_Transportistas.CurrentCell.RowIndex].Value.ToString()));
+                // selecciono el transportista por el ID elegido de la grilla
+                TransporteSeguimiento transporte = TransporteSeguimientoSA.selectById(Convert.ToInt32(DGV_Transportistas[0, DGV_Transportistas.CurrentCell.RowIndex].Value.ToString()));
 
                 // completo los parametros del reporte
-                AgregarParametroFactura("LugarCargaDescarga", despachante.Nombre.ToString());
+                AgregarParametroFactura("LugarCargaDescarga", transporte.Nombre);
 
                 // Refresco el reporte y cierro el form
                 Report.RefreshReport();
