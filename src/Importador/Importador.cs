@@ -61,11 +61,11 @@ namespace RemitoDeZalretia.Importador
                 // Column 0 holds the importer ID of the highlighted row. selectById returns null
                 // for an unknown ID, so the first ent access throws before any parameter is set.
                 var ent = ImportadoresSA.selectById(Convert.ToInt32(DGV_Importador[0, DGV_Importador.CurrentCell.RowIndex].Value.ToString()));
-                AgregarParametroFactura(Reporte, "SEÑORES", ent.Señores.ToString());
-                AgregarParametroFactura(Reporte, "CUIT", ent.Cuit.ToString());
-                AgregarParametroFactura(Reporte, "Domicilio", ent.Domicilio.ToString());
-                AgregarParametroFactura(Reporte, "IVA", ent.Iva.ToString());
-                AgregarParametroFactura(Reporte, "Telefono", ent.Telefono.ToString());
+                AgregarParametroFactura(Reporte, "SEÑORES", ent.Señores);
+                AgregarParametroFactura(Reporte, "CUIT", ent.Cuit);
+                AgregarParametroFactura(Reporte, "Domicilio", ent.Domicilio);
+                AgregarParametroFactura(Reporte, "IVA", ent.Iva);
+                AgregarParametroFactura(Reporte, "Telefono", ent.Telefono);
 
                 // Redraws the report with the new values before the picker closes.
                 Reporte.RefreshReport();
