@@ -17,8 +17,6 @@ namespace RemitoDeZalretia.Importador
         /// <returns>Un componente grilla con todas las entradas</returns>
         public static GrillaImportador SelectAll()
         {
-            SqlDataReader rdr = null;
-
             try
             {
                 using (var cn = new SqlConnection(Config.ConnectionStringSintia))
@@ -48,13 +46,6 @@ namespace RemitoDeZalretia.Importador
             {
                 // Any failure while opening, querying or filling reaches the caller.
                 throw;
-            }
-            finally
-            {
-                if (rdr != null)
-                {
-                    rdr.Close();
-                }
             }
         }
     }
