@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Compila todo, levanta el SQL Server sustituto (stubs/SqlServer) y abre el programa bajo Mono.
-# Con "test" corre las pruebas en su lugar, contra una base vacia. Sin pantalla, usa Xvfb.
+# Con "test" corre las pruebas en su lugar, contra una base vacia y siempre bajo Xvfb.
+# Sin pantalla, el programa tambien usa Xvfb.
 set -euo pipefail
 cd "$(dirname "$0")"
 tmp=$(mktemp -d)
@@ -25,7 +26,7 @@ pantalla=()
 [ -n "${DISPLAY:-}" ] || pantalla=(xvfb-run -a)
 if [ "${1:-}" = test ]; then
     # Una ventana que falla abre un mensaje y espera: el limite de tiempo corta esa espera.
-    timeout 1200 "${pantalla[@]}" dotnet test --no-build -c Release RemitoDeZalretia.slnx
+    timeout 1200 xvfb-run -a dotnet test --no-build -c Release RemitoDeZalretia.slnx
 else
     "${pantalla[@]}" mono $salida/RemitoDeZalretia.exe
 fi
