@@ -22,11 +22,11 @@ until grep -q Escuchando "$tmp/servidor.log"; do
     sleep 0.2
 done
 
-pantalla=()
-[ -n "${DISPLAY:-}" ] || pantalla=(xvfb-run -a)
 if [ "${1:-}" = test ]; then
     # Una ventana que falla abre un mensaje y espera: el limite de tiempo corta esa espera.
     timeout 1200 xvfb-run -a dotnet test --no-build -c Release RemitoDeZalretia.slnx
 else
+    pantalla=()
+    [ -n "${DISPLAY:-}" ] || pantalla=(xvfb-run -a)
     "${pantalla[@]}" mono $salida/RemitoDeZalretia.exe
 fi
